@@ -177,8 +177,8 @@ namespace LanConfiguratorControlApplication.Controller
 				{
 					Console.WriteLine("dataReceivedWithDetailsHandler: type = MODEL_NAME, IP = " + id);
 					responseValidator.SetResponseRecieved(LanConfiguratorCommNewResponseValidator.LanConfiguratorNewResponses.Model, id);
-					// A second MODEL_NAME reply from the same IP makes devices.Add throw, so each
-					// unit is expected to answer once for each search.
+					// A later MODEL_NAME reply from the same IP, as when a found unit is asked
+					// again, replaces its entry.
 					FC10EthIPaddresses.Add(id);
 					info = new DeviceInfo();
 					info.IP = IPAddress.Parse(id);
@@ -198,7 +198,7 @@ namespace LanConfiguratorControlApplication.Controller
 					info.Port2 = portInfo;
 					info.Port1 = port1;
 
-					devices.Add(id, info);
+					devices[id] = info;
 					
 					requestFC10ETHInfo(id);
 				}
