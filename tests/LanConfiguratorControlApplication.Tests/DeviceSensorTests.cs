@@ -15,6 +15,7 @@ namespace LanConfiguratorControlApplication.Tests
             using (UnitsHost units = new UnitsHost())
             {
                 units.Start();
+                Properties.Settings.Default.networkCardAddress = "Auto";
                 ConnectionsManager connections = new ConnectionsManager();
                 connections.AddNewConnection(ConnectionsManager.CONNECTION_TYPE.P3K, "127.0.0.5", (sender, e) => { }, false);
                 DeviceSensor sensor = new DeviceSensor(200, 1000);

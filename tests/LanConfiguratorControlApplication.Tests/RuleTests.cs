@@ -88,6 +88,9 @@ namespace LanConfiguratorControlApplication.Tests
         [Fact]
         public void KeepsOneConnectionPerAddressAndOnePerBroadcastType()
         {
+            // As LanConfiguratorController.SearchDevice does before every search: Mono's settings
+            // provider saves a setting still at its default as an empty value.
+            Properties.Settings.Default.networkCardAddress = "Auto";
             ConnectionsManager manager = new ConnectionsManager();
             try
             {
