@@ -103,7 +103,8 @@ namespace LanConfiguratorControlApplication
 
                 btnSearchForDevices.ButtonEnabled = true;
                 this.menuItemSearchDevices.Enabled = true;
-                this.menuItemUploadConfiguration.Enabled = true;
+                // Nothing was found, so there is nothing to upload.
+                this.menuItemUploadConfiguration.Enabled = false;
                 lstDevices.Visible = true;
             }
             else if (mode == APP_MODES.NORMAL_MESSAGE)
@@ -272,6 +273,9 @@ namespace LanConfiguratorControlApplication
                     {
                         fillListWithDevices();
                         this.message(false, null, null);
+                        // message turns the upload controls back on; with no device left they
+                        // stay off.
+                        this.setCriticalOperationEnabled(false);
                     }
                     
                 }
@@ -328,7 +332,8 @@ namespace LanConfiguratorControlApplication
        
         /// <summary>
         /// Runs on a worker thread. Upload controls are re-enabled for every result. On ERROR the
-        /// stored details are left as they were.
+        /// stored details are left as they were; when only the MAC or only the settings were
+        /// uploaded, only that part is stored.
         /// </summary>
         private void _FC10EthController_deviceUpdateEnded(DeviceInfo devInfoOld, DeviceInfo devInfoNew, LanConfiguratorCommBase.DEVICE_UPDATE_STATUS status)
         {
@@ -356,12 +361,16 @@ namespace LanConfiguratorControlApplication
             else if (status == LanConfiguratorCommBase.DEVICE_UPDATE_STATUS.MAC_OK_INFO_ERROR)
             {
                 this.BeginInvoke(new Action(() => Utils.ShowMessageBox(this, "Upload", "New MAC was uploaded to the device." + Environment.NewLine + "Failed upload Setting")));
-                this.BeginInvoke(new Action(() => updateDeviceDetails(devInfoOld, devInfoNew)));
+                DeviceInfo macUploaded = devInfoOld;
+                macUploaded.MAC = devInfoNew.MAC;
+                this.BeginInvoke(new Action(() => updateDeviceDetails(devInfoOld, macUploaded)));
             }
             else if (status == LanConfiguratorCommBase.DEVICE_UPDATE_STATUS.MAC_ERROR_INFO_OK)
             {
                 this.BeginInvoke(new Action(() => Utils.ShowMessageBox(this, "Upload", "Setting were uploaded to the device." + Environment.NewLine + "Failed upload MAC")));
-                this.BeginInvoke(new Action(() => updateDeviceDetails(devInfoOld, devInfoNew)));
+                DeviceInfo settingsUploaded = devInfoNew;
+                settingsUploaded.MAC = devInfoOld.MAC;
+                this.BeginInvoke(new Action(() => updateDeviceDetails(devInfoOld, settingsUploaded)));
             }
             else if (status == LanConfiguratorCommBase.DEVICE_UPDATE_STATUS.ERROR)
             {
@@ -454,11 +463,15 @@ namespace LanConfiguratorControlApplication
             if (this.foundDevices.Count > 0)
             {
                 this.lstDevices.selectInput(0);
-                // A device that is not OK shows the status panel instead of the editors.
+                // A device that is not OK shows the status panel instead of the editors. The
+                // editors are filled all the same, because selecting another row reads them.
                 if (this.foundDevices[this.listIndexToIP[0]].DeviceStatus == Status.OK)
                     fillDeviceInfo(this.foundDevices[this.listIndexToIP[0]]);
                 else
+                {
+                    fillDeviceInfo(this.foundDevices[this.listIndexToIP[0]]);
                     displayStatusMessage(0);
+                }
             }
             else
             {
@@ -542,13 +555,22 @@ namespace LanConfiguratorControlApplication
         }
                 
         /// <summary>
-        /// Unsaved edits are written back to the old row before the selection moves.
+        /// The old row's editors are read before the selection moves, but what they hold is not
+        /// stored, because DeviceInfo is a struct. An address or port that can't be read is
+        /// reported, and the selection still moves.
         /// </summary>
         private void lblListDevices_selectedClick(object sender, int index)
         {
             if (index != this.previuslySelectedItem)
             {
-                this.saveDeviceInfo(this.previuslySelectedItem);
+                try
+                {
+                    this.saveDeviceInfo(this.previuslySelectedItem);
+                }
+                catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException)
+                {
+                    Utils.ShowMessageBox(this, "Invalid Value", "Invalid address or port number.\nAn address is four numbers between 0 and 255", ConfirmDialog.DIALOG_ICON.ERROR);
+                }
                 this.previuslySelectedItem = index;
             }
 
@@ -645,8 +667,18 @@ namespace LanConfiguratorControlApplication
 
                 // saveDeviceInfo changes the stored entry in place, so devInfoOld is read after
                 // it. Whether both hold the same data depends on DeviceInfo being a class or a
-                // struct.
-                DeviceInfo devInfoNew = saveDeviceInfo(this.previuslySelectedItem);
+                // struct. An address or port that can't be read is reported, and nothing is
+                // uploaded.
+                DeviceInfo devInfoNew;
+                try
+                {
+                    devInfoNew = saveDeviceInfo(this.previuslySelectedItem);
+                }
+                catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException)
+                {
+                    Utils.ShowMessageBox(this, "Invalid Value", "Invalid address or port number.\nAn address is four numbers between 0 and 255", ConfirmDialog.DIALOG_ICON.ERROR);
+                    return;
+                }
                 DeviceInfo devInfoOld = this.foundDevices[this.listIndexToIP[this.previuslySelectedItem]];
 
                 bool isMacChanged = false;
@@ -816,13 +848,12 @@ namespace LanConfiguratorControlApplication
                 return true;
         }
         /// <summary>
-        /// Only counts characters once spaces and dashes are removed, so 12 or more of anything
-        /// passes.
+        /// Once spaces and dashes are removed, exactly 12 hexadecimal digits must remain.
         /// </summary>
         private bool IsValidMac()
         {
             string mac = txtMacAdress.EditText.Replace(" ", string.Empty).Replace("-", string.Empty);
-            return mac.Length >= 12;
+            return mac.Length == 12 && mac.All(Uri.IsHexDigit);
         }
     }
 

@@ -102,7 +102,8 @@ namespace LanConfiguratorControlApplication.Controller
                 {
                     protocol = new Protocol3000(false);
                     protocol.data_type = Protocol.DATA_TYPE.HEX;
-                    ((Protocol3000)protocol).dataReceivedWithID += new EventHandler<Protocol3000.DataRecievedWithIDEventArgs>(rcvDataHandler);
+                    if (rcvDataHandler != null)
+                        ((Protocol3000)protocol).dataReceivedWithID += new EventHandler<Protocol3000.DataRecievedWithIDEventArgs>(rcvDataHandler);
                     Console.WriteLine("AddNewConnection:   ((Protocol3000)protocol).dataReceivedWithID += new EventHandler<Protocol3000.DataRecievedWithIDEventArgs>(rcvDataHandler);");
                     connParamsUDP.port = 50000;
                     protocol.IDforRecieveDataHandler = ipAddr;
@@ -256,9 +257,9 @@ namespace LanConfiguratorControlApplication.Controller
         }
         private bool checkIfLocalPortIsUsed(int portno)
         {
-            // True when exactly one active UDP listener uses the port, meaning the port is taken.
+            // True when one or more active UDP listeners use the port, meaning the port is taken.
             // Despite the variable name, the method reports "in use".
-            bool isAvailable = IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Where(p => p.Port == portno).Count() == 1;
+            bool isAvailable = IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Where(p => p.Port == portno).Count() >= 1;
             return isAvailable;
         }
         public void PrintConnectionsInfo()

@@ -90,6 +90,10 @@ namespace LanConfiguratorControlApplication.Controller
         {
             lock (dictionayLock)
             {
+                // Devices sensed so far are removed one by one, so their handlers are unsubscribed
+                // and their polling stops before the new set is added.
+                foreach (string ipAddr in new List<string>(dictIPtoConnection.Keys))
+                    RemoveIP(ipAddr);
                 dictIPtoConnection.Clear();
                 dictIPtoDateTime.Clear();
                 dictIPtoFoundBad.Clear();
@@ -112,12 +116,15 @@ namespace LanConfiguratorControlApplication.Controller
                 else if (sender is ProtocolRawData)
                     id = ((ProtocolRawData.DataRecievedWithIDEventArgs)e).id;
 
+                // Data for an ID that is no longer sensed, for example data that was already
+                // arriving when RemoveIP ran, is ignored.
+                if (!dictIPtoConnection.ContainsKey(id))
+                    return;
+
                 // Any received data counts as a sign of life, not just the reply to the validation
                 // command.
                 dictIPtoDateTime[id] = System.DateTime.Now;
 
-                // The indexer throws for an ID that is not being sensed, for example data arriving
-                // after RemoveIP.
                 if (dictIPtoFoundBad[id] && deviceRespondingAgain != null)
                     deviceRespondingAgain(id, dictIPtoConnection[id]);
 

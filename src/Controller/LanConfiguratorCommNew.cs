@@ -566,7 +566,7 @@ namespace LanConfiguratorControlApplication.Controller
 				requestFC10ETHInfo(ipAddr);
 				int timePassed = 0;
 				// Polls every 200 ms and gives up after DEVICE_INFO_REQUEST_TIMEOUT ms. The timer
-				// runs only while deviceInfoResponse has a subscriber.
+				// stops at once when deviceInfoResponse has no subscriber.
 				System.Timers.Timer t = new System.Timers.Timer(200);
 				t.Elapsed += new ElapsedEventHandler((sender, e) =>
 				{
@@ -583,12 +583,16 @@ namespace LanConfiguratorControlApplication.Controller
 							if (timePassed >= DEVICE_INFO_REQUEST_TIMEOUT)
 							{
 								((System.Timers.Timer)(sender)).Stop();
-								// On timeout, the indexer throws if the unit never answered
-								// MODEL_NAME.
-								deviceInfoResponse(ipAddr, devices[ipAddr], DEVICE_INFO_REQUEST_STATUS.TIME_OUT);
+								// A unit that never answered MODEL_NAME has no entry; an empty
+								// record is reported for it.
+								DeviceInfo info;
+								devices.TryGetValue(ipAddr, out info);
+								deviceInfoResponse(ipAddr, info, DEVICE_INFO_REQUEST_STATUS.TIME_OUT);
 							}
 						}
 					}
+					else
+						((System.Timers.Timer)(sender)).Stop();
 				});
 				t.Start();
 			}

@@ -69,13 +69,14 @@ namespace LanConfiguratorControlApplication.Controller
                 // Replies from any IP other than the awaited one are ignored.
                 if (IP_Address == ipAddr)
                 {
+                    bool wasAwaited = responses[response];
                     responses[response] = false;
 
                     if (allResponsesRecieved != null)
                     {
-                        // The event fires once the last awaited reply arrives. It is raised while
-                        // the lock is held.
-                        if (AreAllRecieved())
+                        // The event fires once, when the last awaited reply arrives; a reply that
+                        // was not awaited raises nothing. It is raised while the lock is held.
+                        if (wasAwaited && AreAllRecieved())
                             allResponsesRecieved(IP_Address, reasonWait);
                     }
                 }

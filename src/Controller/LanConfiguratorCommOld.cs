@@ -265,9 +265,10 @@ namespace LanConfiguratorControlApplication.Controller
                 {
                     deviceUpdatedMessageRecieved = true;                                                //v2.0.1
                 }                                                                                       //v2.0.1
-                // The event is signalled for any 59-byte frame, including one with an unknown
-                // prefix.
-                _mrEvnt.Set();
+                // The event is signalled only for a confirmation, so another unit's settings reply
+                // or a presence probe's reply does not end an update's wait.
+                if (deviceUpdatedMessageRecieved)
+                    _mrEvnt.Set();
             }
         }
 
@@ -374,9 +375,8 @@ namespace LanConfiguratorControlApplication.Controller
         }
 
         /// <summary>
-        /// The old and new records must both carry non-null addresses, subnet and gateway. Changes
-        /// to serial speed, data bits, parity, stop bits, flow, active mode or peer address alone
-        /// do not count as a settings change, and such an update reports NONE.
+        /// The old and new records must both carry non-null addresses, subnet and gateway. A change
+        /// to any setting of either port, serial ones included, counts as a settings change.
         /// </summary>
         public void UpdateDeviceConfigurations(DeviceInfo devInfoOld, DeviceInfo devInfoNew)
         {
@@ -394,7 +394,9 @@ namespace LanConfiguratorControlApplication.Controller
                                             devInfoOld.Port1.PeerPort != devInfoNew.Port1.PeerPort || 
                                             devInfoOld.Port1.PortNumber != devInfoNew.Port1.PortNumber || 
                                             devInfoOld.Port2.PeerPort != devInfoNew.Port2.PeerPort ||
-                                            devInfoOld.Port2.PortNumber != devInfoNew.Port2.PortNumber;
+                                            devInfoOld.Port2.PortNumber != devInfoNew.Port2.PortNumber ||
+                                            !devInfoOld.Port1.Equals(devInfoNew.Port1) ||
+                                            !devInfoOld.Port2.Equals(devInfoNew.Port2);
             
             bool updateMacSucceded = false;
             bool updateInfoSucceded = false;
@@ -544,8 +546,8 @@ namespace LanConfiguratorControlApplication.Controller
             //Send the data update
             if (connManager.SendBytesToConnectionByIP(devInfoOld.IP.ToString(), MsgToSend))
             {
-                // The send counts as successful if any recognised reply of the expected length
-                // sets the event within the timeout. The reply's prefix is not checked against the
+                // The send counts as successful if a confirmation ("SETC" or "SETM") sets the
+                // event within the timeout. Which of the two arrived is not checked against the
                 // request here.
                 return _mrEvnt.WaitOne(UPDATED_ERROR);                       //v2.0.2
             }
@@ -634,8 +636,8 @@ namespace LanConfiguratorControlApplication.Controller
 
         /// <summary>
         /// This does not block. Listeners are notified from a timer thread every 200 ms. A timeout
-        /// still reads the list entry for the address, which must already exist. Nothing is raised
-        /// when no listener is attached.
+        /// still reads the list entry for the address, if there is one. Nothing is raised when no
+        /// listener is attached, and the timer then stops.
         /// </summary>
         public void RequestDeviceInfo(string ipAddr)
         {
@@ -663,11 +665,15 @@ namespace LanConfiguratorControlApplication.Controller
                             {
                                 (sender as System.Timers.Timer).Stop();
                                 // On timeout the stored entry is the last one known for the
-                                // address, not fresh data.
-                                deviceInfoResponse(ipAddr, devices[ipAddr], DEVICE_INFO_REQUEST_STATUS.TIME_OUT);
+                                // address, not fresh data, or an empty record if there is none.
+                                DeviceInfo info;
+                                devices.TryGetValue(ipAddr, out info);
+                                deviceInfoResponse(ipAddr, info, DEVICE_INFO_REQUEST_STATUS.TIME_OUT);
                             }
                         }
                     }
+                    else
+                        (sender as System.Timers.Timer).Stop();
                 };
                 tmr.Start();
             }

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Text;
 using System.Threading;
 using DeviceStandIn;
+using KComm.Connections;
 using LanConfiguratorControlApplication.Controller;
 using Xunit;
 
@@ -43,6 +46,29 @@ namespace LanConfiguratorControlApplication.Tests
                     sensor.StopSensing();
                     connections.CloseAllConnections();
                 }
+            }
+        }
+
+        [Fact]
+        public void DataFromADeviceNoLongerSensed_IsIgnored()
+        {
+            Properties.Settings.Default.networkCardAddress = "Auto";
+            ConnectionsManager connections = new ConnectionsManager();
+            connections.AddNewConnection(ConnectionsManager.CONNECTION_TYPE.P3K, "127.0.0.3", (sender, e) => { }, false);
+            connections.AddNewConnection(ConnectionsManager.CONNECTION_TYPE.P3K, "127.0.0.5", (sender, e) => { }, false);
+            Connection dropped = connections.GetConnectionByIP("127.0.0.3");
+            DeviceSensor sensor = new DeviceSensor(60000, 300000);
+            try
+            {
+                sensor.StartSensing(connections.GetAllConnections(), "#HANDSHAKE?\r");
+                sensor.StartSensing(new Dictionary<string, Connection> { { "127.0.0.5", connections.GetConnectionByIP("127.0.0.5") } }, "#HANDSHAKE?\r");
+
+                Assert.Null(Record.Exception(() => dropped.protocol.DataReceived(Encoding.ASCII.GetBytes("~01@HANDSHAKE OK\r\n"))));
+            }
+            finally
+            {
+                sensor.StopSensing();
+                connections.CloseAllConnections();
             }
         }
     }

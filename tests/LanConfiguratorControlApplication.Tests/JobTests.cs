@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading;
@@ -103,6 +104,12 @@ namespace LanConfiguratorControlApplication.Tests
             Assert.Equal("Line Z", newUnit.Name);
             Assert.Equal(IPAddress.Parse("255.0.0.0"), newUnit.Mask);
             Assert.Equal(7001, newUnit.TcpPort);
+
+            // A serial setting alone is a change too.
+            DeviceInfo faster = changedOld;
+            faster.Port1.Speed = 19200;
+            Assert.Equal(LanConfiguratorCommBase.DEVICE_UPDATE_STATUS.OK, upload(changedOld, faster).Item2);
+            Assert.Equal(new LanConfiguratorCommOldDataConverter().dataPortSpeedToByteConverter(19200), oldUnit.Block[27]);
         }
 
         [Fact]
@@ -147,6 +154,45 @@ namespace LanConfiguratorControlApplication.Tests
 
             Assert.Equal(LanConfiguratorCommBase.DEVICE_UPDATE_STATUS.ERROR, upload(old, changed).Item2);
             Assert.Equal(6000, ((OldUnit)units["127.0.0.4"]).Port1);
+
+            // The other units' answers to a search started meanwhile don't confirm the upload.
+            Task<Tuple<DeviceInfo, LanConfiguratorCommBase.DEVICE_UPDATE_STATUS>> uploading = Task.Factory.StartNew(() => upload(old, changed));
+            Thread.Sleep(500);
+            search();
+            Assert.Equal(LanConfiguratorCommBase.DEVICE_UPDATE_STATUS.ERROR, uploading.Result.Item2);
+        }
+
+        [Fact]
+        public void RequestDeviceInfo_AnswersForAFoundNewUnit_AndTimesOutForOneNotFound()
+        {
+            LanConfiguratorCommNew comm = new LanConfiguratorCommNew { BroadcastIP = "127.0.0.1" };
+            var searched = new ManualResetEvent(false);
+            comm.endDeviceSearch += sender => searched.Set();
+            var answers = new BlockingCollection<Tuple<string, DeviceInfo, LanConfiguratorCommBase.DEVICE_INFO_REQUEST_STATUS>>();
+            comm.deviceInfoResponse += (ipAddr, devInfo, status) => answers.Add(Tuple.Create(ipAddr, devInfo, status));
+            Tuple<string, DeviceInfo, LanConfiguratorCommBase.DEVICE_INFO_REQUEST_STATUS> answer;
+            try
+            {
+                comm.SearchDevices();
+                Assert.True(searched.WaitOne(15000));
+
+                // The unit answers the model query again, as it did in the search.
+                comm.RequestDeviceInfo("127.0.0.3");
+                Assert.True(answers.TryTake(out answer, 10000));
+                Assert.Equal(LanConfiguratorCommBase.DEVICE_INFO_REQUEST_STATUS.OK, answer.Item3);
+                Assert.Equal("Line A", answer.Item2.Name);
+
+                // A unit silent in the next search keeps its connection but has no entry.
+                units["127.0.0.5"].Condition = Condition.SILENT;
+                comm.SearchDevices();
+                comm.RequestDeviceInfo("127.0.0.5");
+                Assert.True(answers.TryTake(out answer, 10000));
+                Assert.Equal(Tuple.Create("127.0.0.5", LanConfiguratorCommBase.DEVICE_INFO_REQUEST_STATUS.TIME_OUT), Tuple.Create(answer.Item1, answer.Item3));
+            }
+            finally
+            {
+                comm.CloseAllConnections();
+            }
         }
 
         [Fact]

@@ -101,9 +101,10 @@ namespace LanConfiguratorControlApplication.Tests
                 Connection broadcast = manager.GetBroadcastConnectionByType(ConnectionsManager.CONNECTION_TYPE.P3K);
                 manager.AddNewConnection(ConnectionsManager.CONNECTION_TYPE.P3K, "127.0.0.9", (sender, e) => { }, true);
                 manager.AddNewConnection(ConnectionsManager.CONNECTION_TYPE.RAW, "127.0.0.1", null, true);
+                manager.AddNewConnection(ConnectionsManager.CONNECTION_TYPE.P3K, "127.0.0.5", null, false);
 
                 Assert.Same(first, manager.GetConnectionByIP("127.0.0.3"));
-                Assert.Equal(new[] { "127.0.0.3" }, manager.GetAllConnections().Keys);
+                Assert.Equal(new[] { "127.0.0.3", "127.0.0.5" }, manager.GetAllConnections().Keys);
                 Assert.Same(broadcast, manager.GetBroadcastConnectionByType(ConnectionsManager.CONNECTION_TYPE.P3K));
                 Assert.NotSame(broadcast, manager.GetBroadcastConnectionByType(ConnectionsManager.CONNECTION_TYPE.RAW));
                 Assert.True(manager.CloseConnectionByIP("127.0.0.3"));
