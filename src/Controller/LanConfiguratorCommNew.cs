@@ -418,10 +418,9 @@ namespace LanConfiguratorControlApplication.Controller
 			// list are both empty.
 			connManager.SendStringToConnectionByIP(oldDeviceIP, protocol.GetChainCommand(chainCmds, chainParam, false));
 			int timePassed = 0;
-			// Checked every 2000 ms. Failure is reported once UPDATED_ERROR ms of
-			// UPDATED_ALL_CONF_CHECK_PERIOD steps have passed, so the timer's 2000 ms and that
-			// constant should agree.
-			System.Timers.Timer t = new System.Timers.Timer(2000);
+			// Checked every UPDATED_ALL_CONF_CHECK_PERIOD ms. Failure is reported once
+			// UPDATED_ERROR ms of these steps have passed.
+			System.Timers.Timer t = new System.Timers.Timer(UPDATED_ALL_CONF_CHECK_PERIOD);
 			t.Elapsed += new ElapsedEventHandler((sender, e) =>
 			{
 				// With no subscriber the timer never stops and keeps ticking.
@@ -537,12 +536,12 @@ namespace LanConfiguratorControlApplication.Controller
 			if (connManager.SendStringToConnectionByIP(ipAddr, protocol.GetCommand("MODEL_NAME", true, true)))
 			{
 				requestFC10ETHInfo(ipAddr);
-				DateTime tt = DateTime.Now.AddMilliseconds(6000);
+				DateTime tt = DateTime.Now.AddMilliseconds(DEVICE_INFO_REQUEST_TIMEOUT);
 				while (tt > DateTime.Now)
 				{
 					if (responseValidator.AreAllRecieved())
 						return devices[ipAddr];
-					Thread.Sleep(200);
+					Thread.Sleep(DEVICE_INFO_RESPONSES_CHECK_PERIOD);
 				}
 			}
 			return null;
@@ -567,7 +566,7 @@ namespace LanConfiguratorControlApplication.Controller
 				int timePassed = 0;
 				// Polls every 200 ms and gives up after DEVICE_INFO_REQUEST_TIMEOUT ms. The timer
 				// stops at once when deviceInfoResponse has no subscriber.
-				System.Timers.Timer t = new System.Timers.Timer(200);
+				System.Timers.Timer t = new System.Timers.Timer(DEVICE_INFO_RESPONSES_CHECK_PERIOD);
 				t.Elapsed += new ElapsedEventHandler((sender, e) =>
 				{
 					if (deviceInfoResponse != null)
@@ -579,7 +578,7 @@ namespace LanConfiguratorControlApplication.Controller
 						}
 						else
 						{
-							timePassed += 200;
+							timePassed += DEVICE_INFO_RESPONSES_CHECK_PERIOD;
 							if (timePassed >= DEVICE_INFO_REQUEST_TIMEOUT)
 							{
 								((System.Timers.Timer)(sender)).Stop();

@@ -237,7 +237,7 @@ namespace LanConfiguratorControlApplication.Controller
             // silently and do not wake a waiting update.
             if (input.Length == (prefix_size + data_size + crlf_size))
             {
-                byte[] prefix = new byte[4];
+                byte[] prefix = new byte[prefix_size];
                 byte[] data = new byte[data_size];
 
                 System.Buffer.BlockCopy(input, 0, prefix, 0, prefix_size);
@@ -620,14 +620,14 @@ namespace LanConfiguratorControlApplication.Controller
 
             if (connManager.SendStringToConnectionByIP(ipAddr, "rda \0\0"))
             {
-                DateTime timeoutTime = DateTime.Now.AddMilliseconds(6000);                              //v2.0.3
+                DateTime timeoutTime = DateTime.Now.AddMilliseconds(DEVICE_INFO_REQUEST_TIMEOUT);       //v2.0.3
 
                 while(timeoutTime > DateTime.Now)                                                       //v2.0.3
                 {
                     if (deviceInfoMessageRecieved)
                         return devices[ipAddr];
 
-                    Thread.Sleep(200);                                                                  //v2.0.4
+                    Thread.Sleep(DEVICE_INFO_RESPONSES_CHECK_PERIOD);                                   //v2.0.4
                 }
             }
 
@@ -646,7 +646,7 @@ namespace LanConfiguratorControlApplication.Controller
                 int timePassed = 0;
                 deviceInfoMessageRecieved = false;
 
-                System.Timers.Timer tmr = new System.Timers.Timer(200);
+                System.Timers.Timer tmr = new System.Timers.Timer(DEVICE_INFO_RESPONSES_CHECK_PERIOD);
 
                 tmr.Elapsed += (sender, e) =>
                 {
@@ -659,7 +659,7 @@ namespace LanConfiguratorControlApplication.Controller
                         }
                         else
                         {
-                            timePassed += 200;
+                            timePassed += DEVICE_INFO_RESPONSES_CHECK_PERIOD;
 
                             if (timePassed >= DEVICE_INFO_REQUEST_TIMEOUT)
                             {
