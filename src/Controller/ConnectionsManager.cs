@@ -258,9 +258,7 @@ namespace LanConfiguratorControlApplication.Controller
         private bool checkIfLocalPortIsUsed(int portno)
         {
             // True when one or more active UDP listeners use the port, meaning the port is taken.
-            // Despite the variable name, the method reports "in use".
-            bool isAvailable = IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Where(p => p.Port == portno).Count() >= 1;
-            return isAvailable;
+            return IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Where(p => p.Port == portno).Count() >= 1;
         }
         public void PrintConnectionsInfo()
         {

@@ -153,7 +153,6 @@ namespace LanConfiguratorControlApplication.Controller
 			DeviceInfo info;
 			string[] data = ((Protocol3000.DataRecievedWithIDEventArgs)e).data;
 			string type = ((Protocol3000.DataRecievedWithIDEventArgs)e).type;
-			int kid = ((Protocol3000.DataRecievedWithIDEventArgs)e).kid;
 			string id = ((Protocol3000.DataRecievedWithIDEventArgs)e).id;
 
 			if (type != "ERROR")

@@ -244,7 +244,6 @@ namespace LanConfiguratorControlApplication.Controller
                 System.Buffer.BlockCopy(input, prefix_size, data, 0, data_size);
 
                 string _prefix = Utils.ByteArrayToString(prefix);
-                string _data = Utils.ByteArrayToString(data);
 
                 if (_prefix == "IMIN")
                 {

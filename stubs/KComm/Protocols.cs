@@ -50,7 +50,6 @@ namespace KComm.Protocols
         {
             public string type;
             public string[] data;
-            public int kid;
             public string id;
         }
 
@@ -136,7 +135,6 @@ namespace KComm.Protocols
             {
                 type = name.Replace('-', '_'),
                 data = parameters.Length == 0 ? new string[0] : parameters.Split(','),
-                kid = kid,
                 id = IDforRecieveDataHandler
             };
         }
