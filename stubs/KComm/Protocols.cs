@@ -124,8 +124,7 @@ namespace KComm.Protocols
         private DataRecievedWithIDEventArgs parseReply(string line)
         {
             int at = line.IndexOf('@');
-            int kid;
-            if (!line.StartsWith("~") || at < 1 || !int.TryParse(line.Substring(1, at - 1), out kid))
+            if (!line.StartsWith("~") || at < 1 || !int.TryParse(line.Substring(1, at - 1), out _))
                 return null;
             string body = line.Substring(at + 1);
             int space = body.IndexOf(' ');

@@ -44,13 +44,11 @@ namespace KMain
         public static string K_PORGRAM_VERSION = "";
         public static string K_PORGRAM_RELEASE_DATE = "";
 
-        private static K_STYLES style;
-        private static K_CATEGORY category;
-
+        /// <summary>
+        /// The stand-in draws one look only, so the chosen style is not kept.
+        /// </summary>
         public static void SetStyle(K_STYLES newStyle, K_CATEGORY newCategory)
         {
-            style = newStyle;
-            category = newCategory;
         }
     }
 }
