@@ -463,15 +463,10 @@ namespace LanConfiguratorControlApplication
             if (this.foundDevices.Count > 0)
             {
                 this.lstDevices.selectInput(0);
-                // A device that is not OK shows the status panel instead of the editors. The
-                // editors are filled all the same, because selecting another row reads them.
-                if (this.foundDevices[this.listIndexToIP[0]].DeviceStatus == Status.OK)
-                    fillDeviceInfo(this.foundDevices[this.listIndexToIP[0]]);
-                else
-                {
-                    fillDeviceInfo(this.foundDevices[this.listIndexToIP[0]]);
-                    displayStatusMessage(0);
-                }
+                // The editors are filled for every device, because selecting another row reads
+                // them; fillDeviceInfo then shows the status panel instead for a device that is
+                // not OK.
+                fillDeviceInfo(this.foundDevices[this.listIndexToIP[0]]);
             }
             else
             {
